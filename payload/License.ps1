@@ -1,0 +1,1 @@
+# License module of PridaVia; loaded by the main script PridaVia.ps1.

@@ -1,0 +1,1 @@
+# Supabase module of PridaVia; loaded by the main script PridaVia.ps1.
