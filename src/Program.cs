@@ -53,16 +53,14 @@ internal static class Program {
   }
 
   static void Extract(string resource, string dest) {
-    Assembly asm = Assembly.GetExecutingAssembly();
-    using (Stream s = asm.GetManifestResourceStream(resource)) {
+    using (Stream s = Assembly.GetExecutingAssembly().GetManifestResourceStream(resource)) {
       if (s == null) throw new Exception("Arquivo interno ausente: " + resource);
       using (FileStream f = File.Create(dest)) s.CopyTo(f);
     }
   }
 
   static void ExtractOptional(string resource, string dest) {
-    Assembly asm = Assembly.GetExecutingAssembly();
-    using (Stream s = asm.GetManifestResourceStream(resource)) {
+    using (Stream s = Assembly.GetExecutingAssembly().GetManifestResourceStream(resource)) {
       if (s == null) return;
       string dir = Path.GetDirectoryName(dest);
       if (!string.IsNullOrEmpty(dir)) Directory.CreateDirectory(dir);
